@@ -121,7 +121,7 @@ namespace RequirementClassEx
                         break;
                 }
             }
-            catch (Exception ex) { return null; }
+            catch (Exception) { return null; }
             return null;
         }
 
